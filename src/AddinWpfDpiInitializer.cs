@@ -131,7 +131,7 @@ namespace caltevia.Common.Dpi.Wpf
             // A null assembly version compares as lower than any version, so the minimum wins.
             var setNewVersion = minimumVersion < currentAssemblyVersion ? currentAssemblyVersion : minimumVersion;
 
-            AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName = $".NETFramework,Version=v{setNewVersion.ToString(3)}";
+            AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName = $".NETFramework,Version=v{setNewVersion}";
         }
 
         private Version GetCurrentAssemblyVersionOrDefault()
