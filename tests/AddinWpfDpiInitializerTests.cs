@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using caltevia.Common.Dpi;
 using Xunit;
 
 namespace caltevia.Common.Dpi.Wpf.Tests

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Windows.Threading;
-using caltevia.Common.Dpi.Wpf;
 using caltevia.Common.Dpi.Wpf.Contracts;
 
 namespace caltevia.Common.Dpi.Wpf.Tests
