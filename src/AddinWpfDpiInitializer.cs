@@ -141,9 +141,7 @@ namespace caltevia.Common.Dpi.Wpf
                 return null;
             }
 
-            bool result = TryGetDotNetVersionFromFrameworkName(attribute.FrameworkName, out var version);
-
-            if (!result)
+            if (!TryGetDotNetVersionFromFrameworkName(attribute.FrameworkName, out var version))
             {
                 return null;
             }
