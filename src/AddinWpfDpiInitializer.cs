@@ -63,7 +63,7 @@ namespace caltevia.Common.Dpi.Wpf
                 // previous setting.
                 using (_dpiAwarenessEqualizer.TemporaryEqualizeWithPerMonitorV2())
                 {
-                    var _ = Dispatcher.CurrentDispatcher;
+                    _ = Dispatcher.CurrentDispatcher;
                 }
             }
 

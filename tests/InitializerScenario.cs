@@ -40,7 +40,7 @@ namespace caltevia.Common.Dpi.Wpf.Tests
 
         public void CreateDispatcher()
         {
-            var _ = Dispatcher.CurrentDispatcher;
+            _ = Dispatcher.CurrentDispatcher;
         }
 
         public bool IsPerMonitorDpiAware()
