@@ -131,7 +131,9 @@ namespace caltevia.Common.Dpi.Wpf
             // A null assembly version compares as lower than any version, so the minimum wins.
             var setNewVersion = minimumVersion < currentAssemblyVersion ? currentAssemblyVersion : minimumVersion;
 
-            AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName = $".NETFramework,Version=v{setNewVersion}";
+            // SetupInformation returns a copy, so the name is written to the domain's own setup.
+            var domainSetup = (AppDomainSetup)typeof(AppDomain).GetProperty("FusionStore", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AppDomain.CurrentDomain);
+            domainSetup.TargetFrameworkName = $".NETFramework,Version=v{setNewVersion}";
         }
 
         private Version GetCurrentAssemblyVersionOrDefault()
